@@ -1,0 +1,23 @@
+using Belmera.Utils.Singleton;
+using Belmera.Common.Profiles;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class OpenWindowChangeDifficult : MonoBehaviour
+{
+    [SerializeField] private GameObject windowChangeDifficult;
+
+    private void Start()
+    {
+        GetComponent<Button>().onClick.AddListener(TaskOnClick);
+    }
+    private void TaskOnClick()
+    {
+        // The window opens only when GameMode is 1 or higher; other clicks do nothing.
+        if (ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>().GameMode >=1)
+        {
+            windowChangeDifficult.SetActive(true);
+        }
+
+    }
+}

@@ -1,0 +1,56 @@
+using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components;
+using Belmera.Game.LevelObject.Components.Runner;
+using UnityEngine;
+
+/// <summary>
+/// Draws a 3D model onto a sprite through a pooled camera's render texture once the render scene
+/// has loaded.
+/// </summary>
+public class RenderedUnit : MonoBehaviour, IAnimatorProvider
+{
+    [SerializeField] private SpriteRenderer sprite;
+    [SerializeField] private GameObject prefab;
+    [SerializeField] private LevelObject levelObject;
+    private RendererCamera camera;
+    void Awake()
+    {
+        // Subscribed in Awake so the load-complete event is not missed when it fires before Start.
+        SceneLoader.LoadCompleteHandler += SceneLoaded;
+    }
+
+    private void SceneLoaded()
+    {
+        Debug.LogError($"Scene loaded!");
+        sprite.color = Color.white;
+        var spriteMaterial = sprite.material;
+        // Throws if the pool is empty, since GetNextFreeCamera returns null.
+        camera = FindObjectOfType<RendererCameraPool>().GetNextFreeCamera();
+        camera.gameObject.SetActive(true);
+        var rendText = camera.GetTexture();
+        // Uses the material instance, so the texture only affects this sprite.
+        spriteMaterial.SetTexture("RenTexture2D", rendText);
+
+        var obj = camera.SetObject(prefab);
+        obj.GetComponentInChildren<Rotator>().SetRunner(gameObject.GetComponent<RunnerComponent>());
+        obj.GetComponentInChildren<Rotator>().SetLevelObject(levelObject);
+        var animator = obj.GetComponentInChildren<Animator>();
+
+        // Both the level object and the runner drive the spawned model's animator, not the
+        // prefab's.
+        levelObject.SetAnimator(animator);
+        gameObject.GetComponent<RunnerComponent>().SetAnimator(animator);
+
+    }
+
+    private void OnDestroy()
+    {
+        SceneLoader.LoadCompleteHandler -= SceneLoaded;
+    }
+
+    public Animator GetAnimator()
+    {
+        // Returns the prefab asset's animator, not the spawned copy's.
+        return prefab.GetComponentInChildren<Animator>();
+    }
+}

@@ -1,0 +1,18 @@
+using Strategop.Game.Level;
+using Strategop.Utils.Singleton;
+using System;
+using UnityEngine;
+
+public class StonedUnit : MonoBehaviour
+{
+	public static event Action UnstonedHandler = null;
+
+    /// <summary>
+    /// Fires only once the level has started, so destruction during scene setup raises nothing.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (!SceneSingleton<Level>.Instance.Started) return;
+        UnstonedHandler?.Invoke();
+    }
+}
