@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmera.Common.Events;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.InteractiveObject;
 using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;

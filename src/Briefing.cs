@@ -6,7 +6,6 @@ using MegaraComics;
 using Belmera.Common.Localization;
 using Belmera.Game.Level;
 using Belmera.Game.Resources;
-using Belmera.UI.Utils;
 using Belmera.Utils;
 using Belmera.Utils.Singleton;
 using TMPro;

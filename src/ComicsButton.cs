@@ -1,6 +1,4 @@
-using Belmera.Base;
 using Belmera.Utils;
-using Belmera.Utils.Channel;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 using UnityEngine.EventSystems;

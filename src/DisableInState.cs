@@ -1,5 +1,4 @@
 using Belmera.Common.Events;
-using Belmera.Common.Particles;
 using Belmera.Game.LevelObject;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Belmera.Common.Events;
-using Belmera.Common.Particles;
 using Belmera.Game.LevelObject;
 using Belmera.Utils.Singleton;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Belmera.Base;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Belmera.Common.Events;
-using Belmera.Common.Tooltips.Helpers;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Producer.ObjectProducer;
 using Belmera.Game.LevelObject.Components.Worker;

@@ -1,12 +1,8 @@
-using Belmera.Common.AnimationController;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Belmera.Base;
-using Belmera.Core.SceneLoader;
 using Belmera.Utils;
-using Belmera.Utils.Channel;
 using UnityEngine.UI;
 using TMPro;
 

@@ -1,4 +1,3 @@
-using Belmera.Game.LevelObject.Components.InteractiveObject;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
 using TMPro;

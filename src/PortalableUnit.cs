@@ -1,4 +1,4 @@
-using Strategop.Game.NavGraph;
+using Belmera.Game.NavGraph;
 using UnityEngine;
 
 public class PortalableUnit : MonoBehaviour

@@ -1,17 +1,11 @@
 using System;
-using Level.Items;
-using Level.Resources;
-using Belmera.Common.Bundles;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
 using Belmera.Game.Bonuses;
-using Belmera.Game.Items;
 using Belmera.Game.Level;
-using Belmera.Game.Player;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
-using Belmera.UI;
 using Belmera.Utils.Singleton;
 using TMPro;
 using UnityEngine;

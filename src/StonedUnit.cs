@@ -1,5 +1,5 @@
-using Strategop.Game.Level;
-using Strategop.Utils.Singleton;
+using Belmera.Game.Level;
+using Belmera.Utils.Singleton;
 using System;
 using UnityEngine;
 
@@ -12,7 +12,7 @@ public class StonedUnit : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        if (!SceneSingleton<Level>.Instance.Started) return;
+        if (!SceneSingleton<Belmera.Game.Level.Level>.Instance.Started) return;
         UnstonedHandler?.Invoke();
     }
 }

@@ -1,8 +1,8 @@
-using Strategop.Game.LevelObject;
-using Strategop.Game.LevelObject.Components.Work;
-using Strategop.Game.LevelObject.Components.Worker;
-using Strategop.Game.TaskManagement;
-using Strategop.Utils.Singleton;
+using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components.Work;
+using Belmera.Game.LevelObject.Components.Worker;
+using Belmera.Game.TaskManagement;
+using Belmera.Utils.Singleton;
 using System.Collections;
 using UnityEngine;
 

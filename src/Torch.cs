@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Belmera.Common.Events;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.InteractiveObject;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Singleton;
 using UnityEngine;

@@ -1,6 +1,6 @@
-using Strategop.Game.Bonuses;
-using Strategop.Game.LevelObject;
-using Strategop.Utils.Singleton;
+using Belmera.Game.Bonuses;
+using Belmera.Game.LevelObject;
+using Belmera.Utils.Singleton;
 using UnityEngine;
 
 public class Totem : MonoBehaviour
@@ -29,7 +29,7 @@ public class Totem : MonoBehaviour
     private void Awake()
     {
         levelObject = GetComponent<LevelObject>();
-        SceneSingleton<Strategop.Common.Events.EventManager>.Instance
+        SceneSingleton<Belmera.Common.Events.EventManager>.Instance
             .AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 
@@ -65,7 +65,7 @@ public class Totem : MonoBehaviour
 
     private void OnDestroy()
     {
-        SceneSingleton<Strategop.Common.Events.EventManager>.Instance
+        SceneSingleton<Belmera.Common.Events.EventManager>.Instance
             ?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 }

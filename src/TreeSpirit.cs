@@ -1,4 +1,4 @@
-using Strategop.Game.LevelObject;
+using Belmera.Game.LevelObject;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,5 @@
-using Strategop.Game.LevelObject;
-using Strategop.Utils.Singleton;
+using Belmera.Game.LevelObject;
+using Belmera.Utils.Singleton;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +12,7 @@ public class TriggeredLevelObject : MonoBehaviour
     protected virtual void Start()
     {
         levelObject = GetComponent<LevelObject>();
-        SceneSingleton<Strategop.Common.Events.EventManager>.Instance
+        SceneSingleton<Belmera.Common.Events.EventManager>.Instance
             .AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 
@@ -34,7 +34,7 @@ public class TriggeredLevelObject : MonoBehaviour
     /// </summary>
     protected virtual void OnDestroy()
     {
-        SceneSingleton<Strategop.Common.Events.EventManager>.Instance
+        SceneSingleton<Belmera.Common.Events.EventManager>.Instance
             ?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 }

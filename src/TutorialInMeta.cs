@@ -3,8 +3,6 @@ using System.Linq;
 using Profile;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
-using Belmera.Game.Items;
-using Belmera.UI;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using Profile;
-using Strategop.Common.Localization;
-using Strategop.Common.Profiles;
-using Strategop.Game.Resources;
-using Strategop.Utils.Singleton;
+using Belmera.Common.Localization;
+using Belmera.Common.Profiles;
+using Belmera.Game.Resources;
+using Belmera.Utils.Singleton;
 using TMPro;
 using UnityEngine;
 

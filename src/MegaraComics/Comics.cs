@@ -1,6 +1,6 @@
-using Strategop.Common.Audio;
-using Strategop.Game.LevelObject.Components.AudioComponent;
-using Strategop.Utils.Singleton;
+using Belmera.Common.Audio;
+using Belmera.Game.LevelObject.Components.AudioComponent;
+using Belmera.Utils.Singleton;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
