@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 public class LevelResultCalculator
 {
     /// <summary>
-    /// Normal mode treats time as float.MaxValue, so the developer record can never be beaten there
-    /// and the result is always 3.
+    /// Normal mode treats time as float.MaxValue for the thresholds, so it scores 3, or 5 when the
+    /// level time beats the developer record.
     /// </summary>
     public static int CalculateStarsCount()
     {
@@ -51,7 +51,7 @@ public class LevelResultCalculator
 
         if (profile.GameMode == GameMode.Normal)
         {
-            count = time < levelConfig.DeveloperTime ? 5 : 3;
+            count = Belmera.Game.Level.Level.Instance.CurrentLevelTime < levelConfig.DeveloperTime ? 5 : 3;
         }
         
         var result = ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>()

@@ -17,7 +17,15 @@ public abstract class HostTest : IDisposable
         Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     }
 
-    public virtual void Dispose() => Host.Reset();
+    /// <summary>
+    /// A script that threw fails the test, as its error would show in the console.
+    /// </summary>
+    public virtual void Dispose()
+    {
+        var errors = Host.Log.FindAll(line => line.StartsWith("Exception"));
+        Host.Reset();
+        Assert.Empty(errors);
+    }
 
     /// <summary>
     /// Adds a component and sets its serialized fields from name/value pairs.

@@ -122,12 +122,24 @@ namespace UnityEngine
         internal static IEnumerable<T> Find<T>()
             => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.Where(Object.Alive).OfType<T>()).ToList();
 
+        // Prefab assets are out of the scene: their behaviours never wake.
+        private static bool InScene(MonoBehaviour b) => b.gameObject.activeInHierarchy && !b.gameObject.prefab;
+
         internal static void Added(Component component)
         {
             if (component is MonoBehaviour behaviour)
             {
                 if (loading) pendingAwake.Add(behaviour);
-                else if (behaviour.gameObject.activeInHierarchy) Awaken(behaviour);
+                else if (InScene(behaviour)) Awaken(behaviour);
+            }
+        }
+
+        internal static void ToPrefab(GameObject root)
+        {
+            foreach (var go in Tree(root))
+            {
+                go.prefab = true;
+                objects.Remove(go);
             }
         }
 
@@ -147,7 +159,7 @@ namespace UnityEngine
             loading = false;
             var pending = pendingAwake.ToList();
             pendingAwake.Clear();
-            foreach (var b in pending.Where(b => Object.Alive(b) && !b.awoken && b.gameObject.activeInHierarchy))
+            foreach (var b in pending.Where(b => Object.Alive(b) && !b.awoken && InScene(b)))
             {
                 Awaken(b);
             }
@@ -155,6 +167,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject root, bool nowActive)
         {
+            if (root.prefab) return;
             foreach (var go in Tree(root).Where(g => g.activeInHierarchy == nowActive).ToList())
             {
                 foreach (var b in Behaviours(go))

@@ -56,6 +56,15 @@ namespace UnityEngine
             }
         }
 
+        // Turns a built object and its children into a prefab asset: out of the scene, never awake,
+        // copied into the scene by Instantiate. Build it inactive so that nothing wakes before.
+        public static GameObject Prefab(GameObject root)
+        {
+            Engine.ToPrefab(root);
+            root.SetActive(true);
+            return root;
+        }
+
         public static void Frame(float step = 1 / 60f) => Engine.Frame(step);
 
         public static void Run(float seconds, float step = 1 / 60f)

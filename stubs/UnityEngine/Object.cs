@@ -60,6 +60,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         private bool active = true;
+        internal bool prefab;
 
         public GameObject() : this("New Game Object") { }
 
