@@ -1,7 +1,13 @@
+using System;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
+using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components.Runner;
+using Belmera.Game.LevelObject.Components.Worker;
+using Belmera.Game.NavGraph;
 using Belmera.Game.Resources;
+using Belmera.Game.TaskManagement;
 using Level;
 using Profile;
 using UnityEngine;
@@ -21,6 +27,31 @@ public abstract class LevelTest : HostTest
         go.AddComponent<EventManager>();
         go.AddComponent<ProfileManager>();
         go.AddComponent<LocalizationManager>();
+        go.AddComponent<TaskManager>();
+        return go;
+    }
+
+    protected static LevelObject Thing(string name, string state, Vector3 position = default, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.position = position;
+        return Add<LevelObject>(go, "initialState", state);
+    }
+
+    /// <summary>
+    /// A worker standing at base, running two units a second.
+    /// </summary>
+    protected static WorkerComponent Worker(string name = "Worker", float x = 0)
+    {
+        var unit = Thing(name, "AtBase", new Vector3(x, 0, 0), typeof(NavGraphAgent), typeof(RunnerComponent));
+        Host.Set(unit.GetComponent<NavGraphAgent>(), "speed", 2f);
+        return unit.gameObject.AddComponent<WorkerComponent>();
+    }
+
+    protected static GameObject Base(string name = "Base", float x = 0)
+    {
+        var go = new GameObject(name) { tag = "Base" };
+        go.transform.position = new Vector3(x, 0, 0);
         return go;
     }
 
