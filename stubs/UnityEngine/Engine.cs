@@ -38,7 +38,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(Declared))
                 {
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
                         && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
                         yield return f;

@@ -127,7 +127,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         // The state machine behaviours of its controller's states.
-        [SerializeField] internal List<StateMachineBehaviour> behaviours;
+        [SerializeField] internal List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private string state;
