@@ -14,6 +14,8 @@ public class CharmTests : LevelTest
         Image bar = null;
         TextMeshProUGUI levelText = null, notice = null;
         GameObject window = null, notification = null;
+        Image card = null;
+        Sprite normal = new Sprite(), locked = new Sprite();
         Host.Load(() =>
         {
             Managers();
@@ -31,6 +33,10 @@ public class CharmTests : LevelTest
             notification = new GameObject("Notification");
             notice = Child(notification, "Text").AddComponent<TextMeshProUGUI>();
             Add<UpgradeNotification>(notification, "windowBuyCharm", window, "text", notice, "lvl30Key", "lrs");
+            card = new GameObject("Ability").AddComponent<Image>();
+            Add<MetaAbility>(card.gameObject, "bonus", Asset<Belmera.Game.Bonuses.Bonus>("wabil"), "charmLevelResource", charmLevel,
+                "targetCharmLevel", 3, "normalSprite", normal, "lockedSprite", locked, "image", card,
+                "titleText", Child(card.gameObject, "Title").AddComponent<TextMeshProUGUI>(), "descriptionText", card.gameObject.AddComponent<TextMeshProUGUI>());
         });
         Profile.SavePersistentResourceCount("CharmScore", 15);
         for (int i = 0; i < 30; i++)
@@ -45,6 +51,8 @@ public class CharmTests : LevelTest
         Assert.Equal(2, ResourceMarket.GetResource(charmLevel));
         Assert.True(window.activeSelf);
         Assert.Equal("Repair the sawmill.", notice.text);
+        Assert.Same(locked, card.sprite);
+        Assert.Equal("Use bonuses.", card.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text);
 
         Host.Press(KeyCode.G);
         Host.Frame();
@@ -54,6 +62,7 @@ public class CharmTests : LevelTest
         Assert.Equal(0.5f, bar.fillAmount, 3);
         Assert.Equal(3, ResourceMarket.GetResource(charmLevel));
         Assert.False(notification.activeSelf);
+        Assert.Same(normal, card.sprite);
     }
 
     private (CharmStore store, Button button, TextMeshProUGUI price, EquipItem[] items, GameObject[] views) Store(float stars)

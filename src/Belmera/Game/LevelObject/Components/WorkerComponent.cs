@@ -57,10 +57,16 @@ namespace Belmera.Game.LevelObject.Components.Worker
 
         private void Update()
         {
-            if (!working || (workLeft -= Time.deltaTime) > 0)
+            if (!working)
             {
                 return;
             }
+            workLeft -= Time.deltaTime;
+            if (workLeft > 0)
+            {
+                return;
+            }
+            working = false;
             var task = CurrentTask;
             var producer = task.Target.GetComponent<ObjectProducerComponent>();
             if (producer)
