@@ -23,7 +23,9 @@ public abstract class HostTest : IDisposable
     public virtual void Dispose()
     {
         var errors = Host.Log.FindAll(line => line.StartsWith("Exception"));
+        var profiles = Host.PersistentDataPath;
         Host.Reset();
+        if (Directory.Exists(profiles)) Directory.Delete(profiles, true);
         Assert.Empty(errors);
     }
 
