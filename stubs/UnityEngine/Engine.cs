@@ -354,10 +354,11 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
+                    // As in Unity, a coroutine that throws is logged and ends, with its callers.
                     LogException(e);
-                    moved = false;
-                    r.stack.Clear();
-                    r.stack.Push(top);
+                    r.dead = true;
+                    routines.Remove(r);
+                    return;
                 }
                 if (!moved)
                 {
