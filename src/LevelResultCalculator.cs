@@ -68,7 +68,7 @@ public class LevelResultCalculator
         // new 5 pay 2 Stars and save 5.
         if (result.StarsCount < count)
         {
-            GiveMoney(Mathf.Clamp(count, 0, 3) - result.StarsCount);
+            GiveMoney(Mathf.Clamp(count, 0, 3) - Mathf.Clamp(result.StarsCount, 0, 3));
             result.StarsCount = count;
         }
         

@@ -106,5 +106,10 @@ public class LevelTests : LevelTest
         PlayLevel(GameMode.Normal, 100);
         Assert.Equal(6f, Profile.GetPersistentResourceCount("Stars"));
         Assert.Equal(5, Profile.GetLevelResult("Level 1").StarsCount);
+
+        Profile.GetLevelResult("Level 1").StarsCount = 4;
+        Host.Reset("Level 1");
+        PlayLevel(GameMode.Hard, 10);
+        Assert.Equal(6f, Profile.GetPersistentResourceCount("Stars"));
     }
 }

@@ -18,7 +18,7 @@ public class StageTests : LevelTest
         var speed = Asset<Bonus>("Speed");
         CleopatraLevel level = null;
         GameObject base1 = null, base2 = null, rock1 = null, rock2 = null, blocker = null, menu = null;
-        WorkerComponent worker = null;
+        WorkerComponent worker = null, worker2 = null;
         Animator fader = null;
         Host.Load(() =>
         {
@@ -29,6 +29,8 @@ public class StageTests : LevelTest
             base2.SetActive(false);
             worker = Worker();
             worker.gameObject.AddComponent<SwitchBaseComponent>();
+            worker2 = Worker("Worker2");
+            worker2.gameObject.AddComponent<SwitchBaseComponent>();
             rock1 = new GameObject("Rock1");
             rock2 = new GameObject("Rock2");
             rock2.SetActive(false);
@@ -46,7 +48,9 @@ public class StageTests : LevelTest
         EventManager.Instance.AddEventListener<BonusEvent>(e => events.Add(e.EventSubtype.ToString()));
         EventManager.Instance.AddEventListener<TaskInQueueEvent>(e => events.Add("task ended"));
         var tree = Thing("Tree", "Idle", new Vector3(4, 0, 0), typeof(WorkComponent));
-        TaskManager.Instance.AddTask(tree, Asset<Task>("Chop", "duration", 5f));
+        var chop = Asset<Task>("Chop", "duration", 5f);
+        TaskManager.Instance.AddTask(tree, chop);
+        TaskManager.Instance.AddTask(tree, chop);
         var hut = new GameObject("Hut");
         hut.AddComponent<UpgradableComponent>();
         Host.Run(2.5f);
@@ -59,6 +63,7 @@ public class StageTests : LevelTest
         Assert.False(blocker.activeSelf);
         Assert.Equal("WaitBase", worker.LevelObject.CurrentStateName);
         Assert.Null(tree.GetComponent<WorkComponent>().CurrentTask);
+        Assert.All(new[] { worker, worker2 }, w => Assert.Null(w.CurrentTask));
 
         Host.Run(1);
         Assert.True(fader.GetCurrentAnimatorStateInfo(0).IsName("FadeScreen"));
@@ -69,7 +74,7 @@ public class StageTests : LevelTest
         Assert.False(hut.activeSelf);
         Assert.True(rock2.activeSelf);
         Assert.True(fader.GetCurrentAnimatorStateInfo(0).IsName("UnFadeScreen"));
-        Assert.Equal("AtBase", worker.LevelObject.CurrentStateName);
+        Assert.All(new[] { worker, worker2 }, w => Assert.Equal("AtBase", w.LevelObject.CurrentStateName));
         Assert.Equal(new Vector3(10, 0, 0), worker.transform.position);
     }
 }

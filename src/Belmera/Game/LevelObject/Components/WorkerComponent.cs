@@ -79,13 +79,18 @@ namespace Belmera.Game.LevelObject.Components.Worker
         }
 
         /// <summary>
-        /// WaitBase, set here or from outside, stops the work and sends the worker to the base.
+        /// WaitBase, set here or from outside, stops the work and sends the worker to the base; set
+        /// from outside, it also gives the worker's task up.
         /// </summary>
         private void OnLevelObjectEvent(LevelObjectEvent obj)
         {
             if (obj.Target != LevelObject || LevelObject.CurrentStateName != "WaitBase")
             {
                 return;
+            }
+            if (CurrentTask != null)
+            {
+                TaskManager.Instance.CancelTask(CurrentTask);
             }
             working = false;
             var activeBase = GameObject.FindWithTag("Base");
