@@ -84,7 +84,7 @@ public class EquipItem : ScriptableObject
     }
 
     /// <summary>
-    /// Removes one from the set count and Charm from CharmScore, although Select never added Charm.
+    /// Removes one from the set count; Charm stays, as Buy added it once.
     /// </summary>
     public void UnSelect()
     {
@@ -93,9 +93,6 @@ public class EquipItem : ScriptableObject
             CleopatraPlayerProfile profile = ProfileManager.Instance.GetActiveProfile<CleopatraPlayerProfile>();
             float count = profile.GetPersistentResourceCount(Set.ToString());
             profile.SavePersistentResourceCount(Set.ToString(), count - 1);
-
-            float charmScore = profile.GetPersistentResourceCount("CharmScore");
-            profile.SavePersistentResourceCount("CharmScore", charmScore - Charm);
 
             isSelected = false;
         }

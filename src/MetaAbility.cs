@@ -41,6 +41,7 @@ public class MetaAbility : MonoBehaviour
     private void Awake()
     {
         EventManager.Instance.AddEventListener<ResourceValueEvent>(OnResourcesChange);
+        MetaAbilityController.BonusUnlockedHandler += OnBonusUnlocked;
     }
 
     private void Start()
@@ -73,8 +74,21 @@ public class MetaAbility : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The controller hides every card before it raises the unlocked bonuses; the card of each one
+    /// shows again.
+    /// </summary>
+    private void OnBonusUnlocked(Bonus unlocked)
+    {
+        if (unlocked == Bonus)
+        {
+            gameObject.SetActive(true);
+        }
+    }
+
     private void OnDestroy()
     {
         EventManager.Instance?.RemoveEventListener<ResourceValueEvent>(OnResourcesChange);
+        MetaAbilityController.BonusUnlockedHandler -= OnBonusUnlocked;
     }
 }

@@ -138,8 +138,9 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         {
             
             
-            // Snaps only when upright; a rotated piece near its slot stays free.
-            if (transform.rotation.ToEuler().z == 0)
+            // Snaps only when upright, within float error either side of 0/360 degrees; a rotated
+            // piece near its slot stays free.
+            if (Math.Cos(transform.rotation.ToEuler().z) > 0.999)
             {
                 PlacePiece();
             }

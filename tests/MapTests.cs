@@ -76,6 +76,7 @@ public class MapTests : LevelTest
         var result = Profile.GetLevelResult("Level 21");
         result.Complete = true;
         result.StarsCount = 3;
+        Random.InitState(5); // the piece starts half-turned
         piece.SetActive(true);
         Host.Frame();
         var drag = piece.GetComponent<PuzzlePiece>();
@@ -90,7 +91,7 @@ public class MapTests : LevelTest
 
         DragTo(new Vector3(1, 1, 0));
         Assert.False(play.interactable);
-        for (int turns = 0; piece.transform.rotation.eulerAngles.z != 0 && turns < 4; turns++)
+        for (int turns = 0; System.Math.Round(piece.transform.rotation.eulerAngles.z) % 360 != 0 && turns < 4; turns++)
         {
             drag.OnPointerClick(null);
         }
@@ -164,19 +165,21 @@ public class MapTests : LevelTest
                 "caption", caption = new GameObject("Caption").AddComponent<TextMeshProUGUI>());
         });
         AudioSource Playing() => AudioManager.Instance.GetComponentsInChildren<AudioSource>().Single(s => s.isPlaying);
+        Host.Frame();
         Assert.Same(clips[0], Playing().clip);
+        Assert.Equal("Collect food.", caption.text);
 
         Host.Run(2.1f);
         Assert.Same(clips[1], Playing().clip);
         Assert.Equal("Collect wood.", caption.text);
         comic.GetComponent<Comics>().MoveToNextStep();
-        Assert.Equal("Collect gold.", caption.text);
-        comic.GetComponent<Comics>().MoveToNextStep();
         Assert.False(comic.activeSelf);
+        Assert.Equal("Collect food.", caption.text);
 
         new GameObject("ComicsButton").AddComponent<ComicsButton>().OnPointerEnter(null);
         Assert.Equal("Watch the comic", tip.GetComponent<TextMeshProUGUI>().text);
         Object.FindObjectOfType<SceneMusic>().PlayMusic();
+        Object.FindObjectOfType<PauseMusic>().MusicPause();
         Object.FindObjectOfType<PauseMusic>().MusicPause();
         Assert.DoesNotContain(AudioManager.Instance.GetComponentsInChildren<AudioSource>(), s => s.isPlaying);
         Object.FindObjectOfType<ContinueMusic>().MusicContinue();

@@ -16,6 +16,11 @@ namespace Map
 
         private int step;
 
+        private void Start()
+        {
+            ShowCaption();
+        }
+
         /// <summary>
         /// Shows the caption of the next step.
         /// </summary>
@@ -23,14 +28,23 @@ namespace Map
         {
             if (++step < captionKeys.Count)
             {
-                caption.SetText(LocalizationManager.Instance.GetString(captionKeys[step]));
+                ShowCaption();
             }
         }
 
+        /// <summary>
+        /// Closes the comic; the next viewing starts from the caption of step 0.
+        /// </summary>
         public void Skip()
         {
             step = 0;
+            ShowCaption();
             comics.SetActive(false);
+        }
+
+        private void ShowCaption()
+        {
+            caption.SetText(LocalizationManager.Instance.GetString(captionKeys[step]));
         }
     }
 }

@@ -77,15 +77,12 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        // Rounded so that quarter turns compose exactly, as they do in the editor.
-        private static float Round(double v) => (float)Math.Round(v, 7);
-
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
-            double half = angle * Math.PI / 360;
+            float half = angle * (float)Math.PI / 360;
             var n = axis * (1 / axis.magnitude);
-            float s = Round(Math.Sin(half));
-            return new Quaternion(n.x * s, n.y * s, n.z * s, Round(Math.Cos(half)));
+            float s = MathF.Sin(half);
+            return new Quaternion(n.x * s, n.y * s, n.z * s, MathF.Cos(half));
         }
 
         // Unity's order: z, then x, then y.

@@ -196,7 +196,7 @@ namespace UnityEngine
 
         public void Pause()
         {
-            paused = isPlaying;
+            paused |= isPlaying;
             isPlaying = false;
         }
 
