@@ -29,7 +29,8 @@ public class HiddenObjectWindow : MonoBehaviour
     
     private void OnObjectFound(int count)
     {
-        // Each find starts a new coroutine, so rapid finds run several at once.
+        // Each find stops the slide under way and starts a new one from where the panel is.
+        StopAllCoroutines();
         StartCoroutine(Show());
     }
     

@@ -33,8 +33,8 @@ public class QuestPopUpWindow : MonoBehaviour
     {
         countLabel.SetText($"+{count}");
         icon.sprite = sprite;
-        // Each quest event starts its own slide, so events close together run their slides at the
-        // same time.
+        // Each quest event stops the slide under way and starts its own from where the popup is.
+        StopAllCoroutines();
         StartCoroutine(Show());
     }
 

@@ -24,8 +24,12 @@ public class RenderedUnit : MonoBehaviour, IAnimatorProvider
         Debug.LogError($"Scene loaded!");
         sprite.color = Color.white;
         var spriteMaterial = sprite.material;
-        // Throws if the pool is empty, since GetNextFreeCamera returns null.
+        // GetNextFreeCamera returns null when every camera is taken; the unit then stays undrawn.
         camera = FindObjectOfType<RendererCameraPool>().GetNextFreeCamera();
+        if (camera == null)
+        {
+            return;
+        }
         camera.gameObject.SetActive(true);
         var rendText = camera.GetTexture();
         // Uses the material instance, so the texture only affects this sprite.
@@ -46,6 +50,10 @@ public class RenderedUnit : MonoBehaviour, IAnimatorProvider
     private void OnDestroy()
     {
         SceneLoader.LoadCompleteHandler -= SceneLoaded;
+        if (camera != null)
+        {
+            camera.Free();
+        }
     }
 
     public Animator GetAnimator()

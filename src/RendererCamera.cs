@@ -14,6 +14,7 @@ public class RendererCamera : MonoBehaviour
 
     private bool isFree = true;
     private RenderTexture renderTexture;
+    private GameObject model;
 
     void Awake()
     {
@@ -36,8 +37,18 @@ public class RendererCamera : MonoBehaviour
         // The model is spawned at the camera rig and parented to it, so it moves with the rig.
         var obj = Instantiate(prefab, transform.position, Quaternion.identity);
         obj.transform.SetParent(transform);
-        // The camera stays taken for good; nothing here sets IsFree back to true.
+        // The camera stays taken until Free.
         IsFree = false;
+        model = obj;
         return obj;
+    }
+
+    /// <summary>
+    /// Destroys the spawned model and hands the camera back to the pool.
+    /// </summary>
+    public void Free()
+    {
+        Destroy(model);
+        IsFree = true;
     }
 }

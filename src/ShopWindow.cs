@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Belmera.Common.Events;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
@@ -38,15 +39,15 @@ public class ShopWindow : MonoBehaviour
     private PurchasableItem currentItem;
     
     /// <summary>
-    /// Runs once per enum value, writing 0 under each Set name in the active profile, and leaves
-    /// the profile field set for Start to use.
+    /// Runs once per enum value, writing under each Set name the count of worn items of that set,
+    /// and leaves the profile field set for Start to use.
     /// </summary>
     private void Awake()
     {
         foreach (Set set in Enum.GetValues(typeof(Set)))
         {
             profile = ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>();
-            profile.SavePersistentResourceCount(set.ToString(), 0f);
+            profile.SavePersistentResourceCount(set.ToString(), profile.Equip.Values.Count(item => item.Contains(set.ToString())));
         }
 
         Debug.LogError($"Reset");

@@ -118,6 +118,8 @@ public class MetaProgressTests : LevelTest
         Assert.Equal(10f, Profile.GetPersistentResourceCount("Money"));
         Host.Run(1);
         Assert.Equal(-5f, panel.anchoredPosition.x);
+        Host.Run(0.6f);
+        MetaObject.HiddenObjectFoundHandler(2); // a find while the panel slides out
         Host.Run(2);
         Assert.Equal(-260f, panel.anchoredPosition.x);
 

@@ -24,6 +24,7 @@ public class ShopTests : LevelTest
         Host.Load(() =>
         {
             Managers();
+            Profile.Equip[EquipPart.Head] = "HeadQueen";
             var shop = new GameObject("Shop");
             window = Child(shop, "Window");
             window.SetActive(false);
@@ -51,6 +52,7 @@ public class ShopTests : LevelTest
     public void TheShopSellsAPurchasableItem()
     {
         Shop();
+        Assert.Equal(1f, Profile.GetPersistentResourceCount("Queen"));
         Assert.Same(normal, tag.GetComponent<Image>().sprite);
         Assert.False(view.activeSelf);
         Assert.False(badge.activeSelf);

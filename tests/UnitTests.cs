@@ -123,6 +123,8 @@ public class UnitTests : LevelTest
             sprite = unit.gameObject.AddComponent<SpriteRenderer>();
             sprite.color = new Color(0, 0, 0, 0);
             Add<RenderedUnit>(unit.gameObject, "sprite", sprite, "prefab", model, "levelObject", unit);
+            var extra = Thing("Extra", "Idle"); // no camera is left for it
+            Add<RenderedUnit>(extra.gameObject, "sprite", extra.gameObject.AddComponent<SpriteRenderer>(), "prefab", model, "levelObject", extra);
             new GameObject("Loader").AddComponent<SceneLoader>();
         });
         Host.Run(0.1f);

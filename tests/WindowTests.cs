@@ -108,6 +108,10 @@ public class WindowTests : LevelTest
         Assert.Equal(3, quest.GetUnlockedAchievementsCount());
         Assert.Equal("+5", label.text);
         Assert.Equal(-5f, ((RectTransform)label.transform).anchoredPosition.x);
+        Host.Run(0.4f);
+        quest.AddCount(1); // a quest done while the popup slides out
+        Host.Run(1);
+        Assert.Equal(-5f, ((RectTransform)label.transform).anchoredPosition.x);
     }
 
     [Fact]

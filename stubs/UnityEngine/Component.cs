@@ -57,6 +57,8 @@ namespace UnityEngine
         internal bool awoken, started, enableCalled;
 
         public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class Transform : Component, IEnumerable

@@ -332,7 +332,7 @@ namespace UnityEngine
             Step(r);
         }
 
-        private static void StopCoroutines(MonoBehaviour owner)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var r in routines.Where(r => r.owner == owner || ReferenceEquals(r.owner, owner)).ToList())
             {
