@@ -40,10 +40,10 @@ public class CharmStore : MonoBehaviour
             }
         }
 
+        // Added before IsNextItem, whose hiding of a sold-out store runs OnDisable to remove it.
+        EventManager.Instance.AddEventListener<ResourceValueEvent>(OnResources);
         EnableItems();
         IsNextItem();
-        
-        EventManager.Instance.AddEventListener<ResourceValueEvent>(OnResources);
     }
 
     private void OnResources(ResourceValueEvent levelEvent)

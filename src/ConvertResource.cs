@@ -35,8 +35,9 @@ public class ConvertResource : MonoBehaviour
 
     private void CheckForResourceAvailable()
     {
-        // The button is enabled while at least factor units of resource A are held.
-        GetComponent<Button>().interactable = ResourceMarket.HaveResource(resourceA, factor);
+        // The button is enabled while the value times factor units of resource A that Convert
+        // spends are held.
+        GetComponent<Button>().interactable = ResourceMarket.HaveResource(resourceA, value*factor);
     }
 
     public void Convert()

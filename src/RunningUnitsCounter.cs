@@ -32,7 +32,7 @@ public class RunningUnitsCounter : MonoBehaviour
 
     private void OnUnitSpawn(RunningUnit unit)
     {
-        // Units are never removed, so destroyed ones stay in the list.
+        // Units are never removed, so destroyed ones stay in the list; CountUnits skips them.
         runningUnits.Add(unit);
     }
 
@@ -47,7 +47,7 @@ public class RunningUnitsCounter : MonoBehaviour
         runningUnitsCount = 0;
         foreach (var unit in runningUnits)
         {
-            if (unit.IsRunning)
+            if (unit != null && unit.IsRunning)
             {
                 runningUnitsCount++;
             }

@@ -31,7 +31,7 @@ public class SwitchBaseComponent : MonoBehaviour
             {
                 // A WorkComponent matches if it holds the worker's current task or counts the
                 // worker among its workers.
-                if (other.CurrentTask == currentTask || (other.CurrentTask != null && other.CurrentTask.Workers.Contains(workerComponent)))
+                if ((currentTask != null && other.CurrentTask == currentTask) || (other.CurrentTask != null && other.CurrentTask.Workers.Contains(workerComponent)))
                 {
                     SceneSingleton<TaskManager>.Instance.CancelTask(other.CurrentTask);
                 }
