@@ -15,8 +15,8 @@ public class CharmCheat : MonoBehaviour
 		if (Input.GetKeyDown(KeyCode.G))
 		{
 			SceneSingleton<Belmera.Game.Level.Level>.Instance.ModifyResourceCount(charmResource,30);
-			var oonLevelCharm = (int)SceneSingleton<Belmera.Game.Level.Level>.Instance.GetResourceCount(charmResource);
-			Debug.Log("onLevelCharm =" + oonLevelCharm);
+			var onLevelCharm = (int)SceneSingleton<Belmera.Game.Level.Level>.Instance.GetResourceCount(charmResource);
+			Debug.Log("onLevelCharm =" + onLevelCharm);
 		}
 	}
 }

@@ -23,16 +23,16 @@ public class DisappearObject : TriggeredLevelObject
     {
         if (obj.Target.CurrentStateName == state)
         {
-            StartCoroutine(Dissapearing());
+            StartCoroutine(Disappearing());
         }
     }
 
     public void Dissapear()
     {
-        StartCoroutine(Dissapearing());
+        StartCoroutine(Disappearing());
     }
 
-    private IEnumerator Dissapearing()
+    private IEnumerator Disappearing()
     {
         // Realtime wait, so the delay still elapses while Time.timeScale is zero.
         yield return new WaitForSecondsRealtime(delay);

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public class EquipButtonGroup : MonoBehaviour
 {
     public static System.Action InitHandler;
-    public static System.Action UpdateHanlder;
+    public static System.Action UpdateHandler;
     [SerializeField]
     private Image icon;
     [SerializeField]
@@ -130,7 +130,7 @@ public class EquipButtonGroup : MonoBehaviour
             {
                 CurrentEquipItem = b.EquipItem;
                 b.SetSelected();
-                // BigButtonSprites is read as 0 hover, 1 normal, 2 pressed, the order LoadSpites
+                // BigButtonSprites is read as 0 hover, 1 normal, 2 pressed, the order LoadSprites
                 // fills it in; fewer than three entries throws here.
                 icon.sprite = b.EquipItem.BigButtonSprites[1];
 
@@ -142,7 +142,7 @@ public class EquipButtonGroup : MonoBehaviour
             }
         }
 
-        UpdateHanlder?.Invoke();
+        UpdateHandler?.Invoke();
     }
 
     public Set GetSelectedItemSet()

@@ -102,7 +102,7 @@ public class EquipItem : ScriptableObject
     /// Editor button that fills the sprite fields from spriteList by name.
     /// </summary>
     [Button]
-    public void LoadSpites()
+    public void LoadSprites()
     {
         foreach (Sprite sprite in spriteList.SpriteList)
         {

@@ -13,7 +13,7 @@ using UnityEngine;
 public class MetaAbilityController : MonoBehaviour
 {
     public static System.Action<Bonus> BonusUnlockedHandler;
-    public static System.Action SetEquipedHandler;
+    public static System.Action SetEquippedHandler;
 
     [SerializeField]
     private EquipTable equipTable;
@@ -29,7 +29,7 @@ public class MetaAbilityController : MonoBehaviour
 
     private void Awake()
     {
-        EquipButtonGroup.UpdateHanlder += UpdateAbilities;
+        EquipButtonGroup.UpdateHandler += UpdateAbilities;
         EquipButtonGroup.InitHandler += OnGroupsInited;
 
         profile = ProfileManager.Instance.GetActiveProfile<CleopatraPlayerProfile>();
@@ -94,7 +94,7 @@ public class MetaAbilityController : MonoBehaviour
                 if(set.Set == pair.Key)
                 {
                     // Thresholds add up: five items raise the three, four and five bonuses, then
-                    // SetEquipedHandler.
+                    // SetEquippedHandler.
                     if(pair.Value >= 3)
                     {
                         BonusUnlockedHandler?.Invoke(set.ThreeItems);
@@ -106,7 +106,7 @@ public class MetaAbilityController : MonoBehaviour
                     if (pair.Value >= 5)
                     {
                         BonusUnlockedHandler?.Invoke(set.FiveItems);
-                        SetEquipedHandler?.Invoke();
+                        SetEquippedHandler?.Invoke();
                     }
                 }
             }
@@ -115,7 +115,7 @@ public class MetaAbilityController : MonoBehaviour
 
     private void OnDestroy()
     {
-        EquipButtonGroup.UpdateHanlder -= UpdateAbilities;
+        EquipButtonGroup.UpdateHandler -= UpdateAbilities;
         EquipButtonGroup.InitHandler -= OnGroupsInited;
     }
 }

@@ -14,11 +14,11 @@ public class MetaItemView : MonoBehaviour
         {
             return;
         }
-        item.BuyHandler += OnItemBougth;
+        item.BuyHandler += OnItemBought;
         gameObject.SetActive(false);
     }
 
-    private void OnItemBougth(PurchasableItem obj)
+    private void OnItemBought(PurchasableItem obj)
     {
         gameObject.SetActive(true);
     }
@@ -27,6 +27,6 @@ public class MetaItemView : MonoBehaviour
     {
         // Runs even when Awake returned early; removing a handler that was never added is harmless
         // for a C# event.
-        item.BuyHandler -= OnItemBougth;
+        item.BuyHandler -= OnItemBought;
     }
 }

@@ -15,8 +15,8 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
     [Header("Номер пазла от 0 до 5")]
     [SerializeField] private int puzzleNum;
     
-    private static readonly int Thinkness = Shader.PropertyToID("_OutlineThinkness");
-    private static readonly int Color = Shader.PropertyToID("_OutlineColor");
+    private static readonly int OutlineThickness = Shader.PropertyToID("_OutlineThinkness");
+    private static readonly int OutlineColor = Shader.PropertyToID("_OutlineColor");
     private static readonly int OutlineEnabled = Shader.PropertyToID("_OutlineEnabled");
     [SerializeField] [ColorUsage(true, true)] private Color color;
     [SerializeField] private float minDistance;
@@ -29,7 +29,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
     private bool isDragged;
     private bool isPlaced;
     
-    private float outlineThinkness;
+    private float outlineThickness;
     
     private Transform place;
 
@@ -37,7 +37,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 
     private bool isUnlocked;
 
-    private int puzzleIndx;
+    private int pieceIndex;
     private int levelNum;
 
     private Vector2 lastMousePosition;
@@ -49,14 +49,14 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         
         
         // The object name must be an integer, the piece index.
-        puzzleIndx = int.Parse(gameObject.name);
+        pieceIndex = int.Parse(gameObject.name);
         // Level number is puzzle * 10 + piece, e.g. puzzle 2 piece 3 gives 23; above 50 the bonus
         // level named by piece index is read instead.
-        levelNum = puzzleNum * 10 + puzzleIndx;
+        levelNum = puzzleNum * 10 + pieceIndex;
         
-        var name = levelNum > 50 ? $"Level bonus {puzzleIndx}" : $"Level {levelNum}";
+        var levelName = levelNum > 50 ? $"Level bonus {pieceIndex}" : $"Level {levelNum}";
         var playerProfile = ProfileManager.Instance.GetActiveProfile<CleopatraPlayerProfile>();
-        LevelResult levelResult = playerProfile.GetLevelResult(name);
+        LevelResult levelResult = playerProfile.GetLevelResult(levelName);
         
         isUnlocked = levelResult.Complete && levelResult.StarsCount >= 3;
         isUnlocked |= PuzzleCheat.Enabled;
@@ -82,7 +82,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         }
         
         GetComponent<PolygonCollider2D>().enabled = true;
-        GetComponent<SpriteRenderer>().sortingOrder = puzzleIndx;
+        GetComponent<SpriteRenderer>().sortingOrder = pieceIndex;
         material.SetFloat(OutlineEnabled, 1);
 
         // Range with ints excludes the top, so 1 to 3 quarter turns; an unplaced piece never
@@ -94,9 +94,9 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         // Scatters x in -0.5..1.5 and y in -1.5..2.5.
         transform.position = new Vector3(UnityEngine.Random.Range(1f, 3f) - 1.5f, UnityEngine.Random.Range(1f, 5f) - 2.5f, 0);
         
-        outlineThinkness = material.GetFloat(Thinkness);
+        outlineThickness = material.GetFloat(OutlineThickness);
 
-        material.SetColor(Color, color);
+        material.SetColor(OutlineColor, color);
     }
 
     public void OnBeginDrag(PointerEventData eventData)
@@ -163,7 +163,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         GetComponent<SpriteRenderer>().sortingOrder = -1;
         material.SetFloat(OutlineEnabled, 0);
 
-        var levelNum = puzzleNum * 10 + puzzleIndx;
+        var levelNum = puzzleNum * 10 + pieceIndex;
         ProfileManager.Instance.GetActiveProfile<CleopatraPlayerProfile>().SavePersistentResourceCount($"PieceCompleted{levelNum}", 1);
     }
 

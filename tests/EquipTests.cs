@@ -54,7 +54,7 @@ public class EquipTests : LevelTest
         SetIndicator indicator = null;
         List<MetaAbility> cards = null;
         void CardsShowUnlocked() => Assert.Equal(unlocked.Distinct(), cards.Where(c => c.gameObject.activeSelf).Select(c => c.Bonus.name));
-        items.ForEach(item => item.LoadSpites());
+        items.ForEach(item => item.LoadSprites());
         var dancer = Asset<EquipItem>("HeadDancer", "Set", Set.Dancer, "Part", EquipPart.Head, "BigButtonSprites", items[0].BigButtonSprites);
         Host.Load(() =>
         {

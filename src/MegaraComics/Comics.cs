@@ -20,7 +20,7 @@ namespace MegaraComics
         
         private Animator animator;
 
-        private int currenState;
+        private int currentStep;
         private float time;
         private bool isPaused;
 
@@ -31,7 +31,7 @@ namespace MegaraComics
         /// </summary>
         private void OnEnable()
         {
-            currenState = 0;
+            currentStep = 0;
             time = 0;
             animator = GetComponent<Animator>();
             PlayAudio();
@@ -54,9 +54,9 @@ namespace MegaraComics
             // steps fire.
             try
             {
-                if (time > timeSteps[currenState]) 
+                if (time > timeSteps[currentStep]) 
                 {
-                    currenState++;
+                    currentStep++;
                     SceneSingleton<AudioManager>.Instance.StopAllSounds();
                     PlayAudio();
                     UpdateText();
@@ -67,7 +67,7 @@ namespace MegaraComics
 
         private void PlayAudio()
         {
-            SceneSingleton<AudioManager>.Instance.PlaySound(null, audioClips[currenState]);
+            SceneSingleton<AudioManager>.Instance.PlaySound(null, audioClips[currentStep]);
         }
 
         public void UpdateText () 
@@ -86,7 +86,7 @@ namespace MegaraComics
         /// </summary>
         public void MoveToNextStep()
         {
-            if (currenState >= timeSteps.Count)
+            if (currentStep >= timeSteps.Count)
             {
                 Close();
                 return;
@@ -94,9 +94,9 @@ namespace MegaraComics
 
             SceneSingleton<AudioManager>.Instance.StopAllSounds();
             UpdateText();
-            time = timeSteps[currenState] - 0.1f;
-            currenState++;
-            if (currenState >= timeSteps.Count)
+            time = timeSteps[currentStep] - 0.1f;
+            currentStep++;
+            if (currentStep >= timeSteps.Count)
             {
                 Close();
                 return;
