@@ -7,7 +7,7 @@ public class AnubisHandAttack : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        var lvlObj = anubis.gameObject.GetComponent<LevelObject>();
+        var lvlObj = anubis.GetComponent<LevelObject>();
         // Only an idle target starts an attack, so further trigger contacts during an attack do
         // nothing.
         if (lvlObj?.CurrentStateName == "Idle")

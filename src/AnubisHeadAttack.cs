@@ -6,7 +6,7 @@ public class AnubisHeadAttack : MonoBehaviour
     [SerializeField] private GameObject anubis;
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        var lvlObj = anubis.gameObject.GetComponent<LevelObject>();
+        var lvlObj = anubis.GetComponent<LevelObject>();
         // Any collider entering the trigger counts, but only the Idle state switches to
         // HeadAttack.
         if (lvlObj?.CurrentStateName == "Idle")

@@ -32,9 +32,9 @@ public class PuzzleCheat: MonoBehaviour
             if (Enabled)
             {
                 // Turning the flag off leaves the pieces already shown active.
-                foreach (var VARIABLE in puzzlePieces)
+                foreach (var piece in puzzlePieces)
                 {
-                    VARIABLE.gameObject.SetActive(true);
+                    piece.SetActive(true);
                 }
             }
         }
