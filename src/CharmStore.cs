@@ -46,7 +46,7 @@ public class CharmStore : MonoBehaviour
         IsNextItem();
     }
 
-    private void OnResources(ResourceValueEvent levelEvent)
+    private void OnResources(ResourceValueEvent resourceEvent)
     {
         if (nextItemIndex < items.Count)
         {

@@ -24,10 +24,10 @@ public class ConvertResource : MonoBehaviour
         EventManager.Instance.AddEventListener<ResourceValueEvent>(OnResources);
     }
 
-    private void OnResources(ResourceValueEvent levelEvent)
+    private void OnResources(ResourceValueEvent resourceEvent)
     {
         // Only VALUE events cause a re-check.
-        if (levelEvent.EventSubtype == ResourceValueEventType.VALUE)
+        if (resourceEvent.EventSubtype == ResourceValueEventType.VALUE)
         {
             CheckForResourceAvailable();
         }

@@ -213,9 +213,9 @@ public class LevelSwitcher : MonoBehaviour
 
         // Same as SwitchBaseForAllUnits.
         var switchBases = FindObjectsOfType<SwitchBaseComponent>();
-        foreach (var go in switchBases)
+        foreach (var switchBase in switchBases)
         {
-            go.SwitchBase();
+            switchBase.SwitchBase();
         }
 
         foreach (var go in objects3)
@@ -234,9 +234,9 @@ public class LevelSwitcher : MonoBehaviour
     private void SwitchBaseForAllUnits()
     {
         var switchBases = FindObjectsOfType<SwitchBaseComponent>();
-        foreach (var go in switchBases)
+        foreach (var switchBase in switchBases)
         {
-            go.SwitchBase();
+            switchBase.SwitchBase();
         }
     }
 

@@ -27,7 +27,7 @@ public class PurchaseItemButton : MonoBehaviour
     private Resource extraStars;
 
 
-    public PurchasableItem EquipItem
+    public PurchasableItem Item
     {
         get { return item; }
         set { item = value; }
@@ -42,36 +42,36 @@ public class PurchaseItemButton : MonoBehaviour
         SpriteState st = new SpriteState();
         st = button.spriteState;
         // Sprites is read as 0 hover, 1 normal, 2 pressed; fewer than three throws.
-        st.highlightedSprite = EquipItem.Sprites[0]; st.pressedSprite = EquipItem.Sprites[2];
+        st.highlightedSprite = Item.Sprites[0]; st.pressedSprite = Item.Sprites[2];
         button.spriteState = st;
-        GetComponent<Image>().sprite = EquipItem.Sprites[1];
+        GetComponent<Image>().sprite = Item.Sprites[1];
 
-        EquipItem.BuyHandler += OnItemBought;
+        Item.BuyHandler += OnItemBought;
         EventManager.Instance.AddEventListener<ResourceValueEvent>(OnResources);
         shop = FindObjectOfType<ShopWindow>();
         // Called directly to set the initial tag state before any purchase event.
-        OnItemBought(EquipItem);
-        priceText.SetText(EquipItem.Price.ToString());
+        OnItemBought(Item);
+        priceText.SetText(Item.Price.ToString());
     }
 
     /// <summary>
     /// Any resource event re-checks affordability.
     /// </summary>
-    private void OnResources(ResourceValueEvent levelEvent)
+    private void OnResources(ResourceValueEvent resourceEvent)
     {
         EnoughResources();
     }
 
-    private void OnItemBought(PurchasableItem item)
+    private void OnItemBought(PurchasableItem boughtItem)
     {
         // BuyHandler lives on the asset, so only this button's item is handled.
-        if (item != EquipItem)
+        if (boughtItem != Item)
         {
             return;
         }
         EnoughResources();
 
-        if (EquipItem.IsBought)
+        if (Item.IsBought)
         {
             priceTag.SetActive(false); return;
         }
@@ -82,7 +82,7 @@ public class PurchaseItemButton : MonoBehaviour
     private void EnoughResources()
     {
         // Affordability is measured in extraStars, not in MoneyResourceName.
-        if (ResourceMarket.HaveResource(extraStars, EquipItem.Price))
+        if (ResourceMarket.HaveResource(extraStars, Item.Price))
         {
             priceTag.GetComponent<Image>().sprite = priceNormal;
         }
@@ -94,14 +94,14 @@ public class PurchaseItemButton : MonoBehaviour
 
     private void OnButtonClick()
     {
-        shop.Show(EquipItem);
+        shop.Show(Item);
     }
 
     private void OnDestroy()
     {
         // Removes every click listener on the button, not only this one.
         GetComponent<Button>().onClick.RemoveAllListeners();
-        EquipItem.BuyHandler -= OnItemBought;
+        Item.BuyHandler -= OnItemBought;
         EventManager.Instance?.RemoveEventListener<ResourceValueEvent>(OnResources);
     }
 }

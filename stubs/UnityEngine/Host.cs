@@ -22,7 +22,7 @@ namespace UnityEngine
         public static string PersistentDataPath
         {
             get => Application.persistentDataPath;
-            set => Application.dataPath = value;
+            set => Application.persistentDataFolder = value;
         }
 
         internal static void Write(object message)

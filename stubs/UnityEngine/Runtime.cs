@@ -75,11 +75,11 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static string dataPath;
+        internal static string persistentDataFolder;
 
         // The host or the UNITY_PERSISTENT_DATA_PATH variable points it at a folder.
         public static string persistentDataPath
-            => dataPath ?? Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
+            => persistentDataFolder ?? Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
                ?? Path.Combine(Path.GetTempPath(), "unity-persistent-data");
     }
 
