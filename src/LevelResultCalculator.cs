@@ -95,7 +95,7 @@ public class LevelResultCalculator
 
         if (Cheats.Enabled)
         {
-            Debug.LogError($"U get {1} ExtraStars!");
+            Debug.LogError("U get 1 ExtraStars!");
         }
     }
 }

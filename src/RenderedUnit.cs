@@ -12,7 +12,7 @@ public class RenderedUnit : MonoBehaviour, IAnimatorProvider
     [SerializeField] private SpriteRenderer sprite;
     [SerializeField] private GameObject prefab;
     [SerializeField] private LevelObject levelObject;
-    private RendererCamera camera;
+    private RendererCamera rendererCamera;
     void Awake()
     {
         // Subscribed in Awake so the load-complete event is not missed when it fires before Start.
@@ -21,21 +21,21 @@ public class RenderedUnit : MonoBehaviour, IAnimatorProvider
 
     private void SceneLoaded()
     {
-        Debug.LogError($"Scene loaded!");
+        Debug.LogError("Scene loaded!");
         sprite.color = Color.white;
         var spriteMaterial = sprite.material;
         // GetNextFreeCamera returns null when every camera is taken; the unit then stays undrawn.
-        camera = FindObjectOfType<RendererCameraPool>().GetNextFreeCamera();
-        if (camera == null)
+        rendererCamera = FindObjectOfType<RendererCameraPool>().GetNextFreeCamera();
+        if (rendererCamera == null)
         {
             return;
         }
-        camera.gameObject.SetActive(true);
-        var rendText = camera.GetTexture();
+        rendererCamera.gameObject.SetActive(true);
+        var rendText = rendererCamera.GetTexture();
         // Uses the material instance, so the texture only affects this sprite.
         spriteMaterial.SetTexture("RenTexture2D", rendText);
 
-        var obj = camera.SetObject(prefab);
+        var obj = rendererCamera.SetObject(prefab);
         obj.GetComponentInChildren<Rotator>().SetRunner(gameObject.GetComponent<RunnerComponent>());
         obj.GetComponentInChildren<Rotator>().SetLevelObject(levelObject);
         var animator = obj.GetComponentInChildren<Animator>();
@@ -50,9 +50,9 @@ public class RenderedUnit : MonoBehaviour, IAnimatorProvider
     private void OnDestroy()
     {
         SceneLoader.LoadCompleteHandler -= SceneLoaded;
-        if (camera != null)
+        if (rendererCamera != null)
         {
-            camera.Free();
+            rendererCamera.Free();
         }
     }
 

@@ -27,7 +27,7 @@ public class RendererCamera : MonoBehaviour
     {
         if (renderTexture == null)
         {
-            Debug.LogError($"RenderTexture is null");
+            Debug.LogError("RenderTexture is null");
         }
         return renderTexture;
     }

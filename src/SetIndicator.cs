@@ -55,13 +55,13 @@ public class SetIndicator : MonoBehaviour
                 switch (needCount)
                 {
                     case 3:
-                        bonusDescription = set.ThreeItems.name.ToString();
+                        bonusDescription = set.ThreeItems.name;
                         break;
                     case 4:
-                        bonusDescription = set.FourItems.name.ToString();
+                        bonusDescription = set.FourItems.name;
                         break;
                     case 5:
-                        bonusDescription = set.FiveItems.name.ToString();
+                        bonusDescription = set.FiveItems.name;
                         break;
                 }
                 bonusDescriptionText.SetText(LocalizationManager.Instance.GetString(bonusDescription));

@@ -50,7 +50,7 @@ public class ShopWindow : MonoBehaviour
             profile.SavePersistentResourceCount(set.ToString(), profile.Equip.Values.Count(item => item.Contains(set.ToString())));
         }
 
-        Debug.LogError($"Reset");
+        Debug.LogError("Reset");
     }
 
     // Start is called before the first frame update

@@ -112,7 +112,7 @@ public class TutorialInMeta : MonoBehaviour
         {
             regularCanvas.SetActive(true);
             tutorialCanvas.SetActive(false);
-            Debug.Log($"End tutorial");
+            Debug.Log("End tutorial");
         }
 
         
