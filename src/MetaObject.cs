@@ -71,13 +71,13 @@ public class MetaObject : MonoBehaviour
     void Start()
     {
         levelNum = int.Parse((Belmera.Game.Level.Level.Instance.LevelConfig as CleopatraLevelConfig).LevelNum);
-        int num = 0;
+        int resourceLevelNum = 0;
         foreach (Resource resource in metaResources)
         {
             // Resource names are resourceName plus the level number, e.g. "Gem7" with resourceName
             // "Gem" gives 7; other text makes Parse throw.
-            num = int.Parse(resource.name.Replace(resourceName, string.Empty));
-            if (levelNum == num)
+            resourceLevelNum = int.Parse(resource.name.Replace(resourceName, string.Empty));
+            if (levelNum == resourceLevelNum)
             {
                 objectResource = resource;
                 break;

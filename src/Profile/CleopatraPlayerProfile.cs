@@ -44,9 +44,9 @@ namespace Profile
         /// <summary>
         /// How many persistent resources whose names start with the prefix are above zero.
         /// </summary>
-        public int GetPersistentResourcesCount(string resourceName)
+        public int GetPersistentResourcesCount(string prefix)
         {
-            return PersistentResources.Count(r => r.Key.StartsWith(resourceName, System.StringComparison.Ordinal) && r.Value > 0);
+            return PersistentResources.Count(r => r.Key.StartsWith(prefix, System.StringComparison.Ordinal) && r.Value > 0);
         }
 
         /// <summary>
