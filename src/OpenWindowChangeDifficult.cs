@@ -13,8 +13,8 @@ public class OpenWindowChangeDifficult : MonoBehaviour
     }
     private void TaskOnClick()
     {
-        // The window opens only when GameMode is 1 or higher; other clicks do nothing.
-        if (ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>().GameMode >=1)
+        // The window opens only when GameMode is Hard or higher; other clicks do nothing.
+        if (ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>().GameMode >= GameMode.Hard)
         {
             windowChangeDifficult.SetActive(true);
         }
