@@ -170,8 +170,7 @@ public class AchievementCounter : MonoBehaviour
         // DeveloperTime above the elapsed time means the developer record was beaten on this run.
         if (cleopatraConfig.DeveloperTime > timeInLevel)
         {
-            int count = profile.GetLevelResults(5).Count();
-            if (count is 5) CompleteAchievement(Achievements.DEVELOPER_RECORD_5.ToString());
+            if (profile.GetLevelResults(5).Count() == 5) CompleteAchievement(Achievements.DEVELOPER_RECORD_5.ToString());
         }
 
         if (profile.GetAchievementsCount() == 5)

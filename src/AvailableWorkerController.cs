@@ -40,10 +40,10 @@ public class AvailableWorkerController : MonoBehaviour
 
     private void UpdateWorkerList()
     {
-        workers = WorkerComponent.FindObjectsOfType<WorkerComponent>().ToList();
+        workers = FindObjectsOfType<WorkerComponent>().ToList();
         // Only objects whose name contains "Worker" are counted; other WorkerComponent holders are
         // dropped.
-        workers.RemoveAll((WorkerComponent w) => !w.name.Contains("Worker"));
+        workers.RemoveAll(w => !w.name.Contains("Worker"));
         // A new list each time, so workers that are gone do not linger.
         workersObjects = new List<LevelObject>();
         foreach (var worker in workers)

@@ -135,8 +135,7 @@ public class EquipButtonGroup : MonoBehaviour
                 icon.sprite = b.EquipItem.BigButtonSprites[1];
 
                 Button currentIcon = icon.GetComponent<Button>();
-                SpriteState st = new SpriteState();
-                st = currentIcon.spriteState;
+                SpriteState st = currentIcon.spriteState;
                 st.highlightedSprite = b.EquipItem.BigButtonSprites[0]; st.pressedSprite = b.EquipItem.BigButtonSprites[2];
                 currentIcon.spriteState = st;
             }

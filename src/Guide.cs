@@ -23,10 +23,9 @@ public class Guide : ScriptableObject
     {
         get
         {
-            var lvlNumber = LvlNumber;
             return IsBonusLvl
-                ? "bonus_lvl" + lvlNumber.ToString()
-                : "lvl" + lvlNumber.ToString();
+                ? "bonus_lvl" + LvlNumber.ToString()
+                : "lvl" + LvlNumber.ToString();
         }
     }
 
@@ -37,10 +36,9 @@ public class Guide : ScriptableObject
     {
         get
         {
-            var lvlNumber = LvlNumber;
             return IsBonusLvl
-                ? $"{SceneSingleton<LocalizationManager>.Instance.GetString("bonus_level")} {lvlNumber}"
-                : $"{SceneSingleton<LocalizationManager>.Instance.GetString("level")} {lvlNumber}";
+                ? $"{SceneSingleton<LocalizationManager>.Instance.GetString("bonus_level")} {LvlNumber}"
+                : $"{SceneSingleton<LocalizationManager>.Instance.GetString("level")} {LvlNumber}";
         }
     }
 

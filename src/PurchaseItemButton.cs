@@ -39,8 +39,7 @@ public class PurchaseItemButton : MonoBehaviour
     {
         var button = GetComponent<Button>();
         button.onClick.AddListener(OnButtonClick);
-        SpriteState st = new SpriteState();
-        st = button.spriteState;
+        SpriteState st = button.spriteState;
         // Sprites is read as 0 hover, 1 normal, 2 pressed; fewer than three throws.
         st.highlightedSprite = Item.Sprites[0]; st.pressedSprite = Item.Sprites[2];
         button.spriteState = st;

@@ -87,9 +87,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 
         // Range with ints excludes the top, so 1 to 3 quarter turns; an unplaced piece never
         // starts upright.
-        var rand = UnityEngine.Random.Range(1, 4);
-        
-        Rotate(rand);
+        Rotate(UnityEngine.Random.Range(1, 4));
         
         // Scatters x in -0.5..1.5 and y in -1.5..2.5.
         transform.position = new Vector3(UnityEngine.Random.Range(1f, 3f) - 1.5f, UnityEngine.Random.Range(1f, 5f) - 2.5f, 0);
@@ -127,9 +125,7 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         }
 
 
-        Vector3 newPos = transform.position + new Vector3(delta.x, delta.y, transform.position.z);
-
-        transform.position = newPos;
+        transform.position = transform.position + new Vector3(delta.x, delta.y, transform.position.z);
 
 
         lastMousePosition = mousePos;

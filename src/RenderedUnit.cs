@@ -31,9 +31,8 @@ public class RenderedUnit : MonoBehaviour, IAnimatorProvider
             return;
         }
         rendererCamera.gameObject.SetActive(true);
-        var rendText = rendererCamera.GetTexture();
         // Uses the material instance, so the texture only affects this sprite.
-        spriteMaterial.SetTexture("RenTexture2D", rendText);
+        spriteMaterial.SetTexture("RenTexture2D", rendererCamera.GetTexture());
 
         var obj = rendererCamera.SetObject(prefab);
         obj.GetComponentInChildren<Rotator>().SetRunner(gameObject.GetComponent<RunnerComponent>());

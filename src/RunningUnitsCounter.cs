@@ -18,7 +18,7 @@ public class RunningUnitsCounter : MonoBehaviour
 
     private void Awake()
     {
-        var profile = ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>();
+        ProfileManager.Instance.GetActiveProfile<Profile.CleopatraPlayerProfile>();
         
         runningUnits = new List<RunningUnit>();
         RunningUnit.UnitSpawnHandler += OnUnitSpawn;

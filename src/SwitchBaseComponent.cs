@@ -26,8 +26,7 @@ public class SwitchBaseComponent : MonoBehaviour
         if (workerComponent != null && levelObject)
         {
             TaskInQueue currentTask = workerComponent.CurrentTask;
-            WorkComponent[] otherWorkComponents = FindObjectsOfType<WorkComponent>();
-            foreach (WorkComponent other in otherWorkComponents)
+            foreach (WorkComponent other in FindObjectsOfType<WorkComponent>())
             {
                 // A WorkComponent matches if it holds the worker's current task or counts the
                 // worker among its workers.

@@ -48,8 +48,7 @@ public class TreeSpirit : TriggeredLevelObject
     {
         if (spiritPoints.Count > 0)
         {
-            Vector3 pos = spiritPoints.Dequeue().position;
-            transform.position = pos;
+            transform.position = spiritPoints.Dequeue().position;
             levelObject.CurrentStateName = stateAfterTeleporting;
         }
         else

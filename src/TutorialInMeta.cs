@@ -38,11 +38,9 @@ public class TutorialInMeta : MonoBehaviour
         var profile = ProfileManager.Instance.GetActiveProfile<CleopatraPlayerProfile>();
         
         
-        var count = profile.Equip.Count();
-        
         // Runs only with nothing equipped, the tutorial flag above zero and enough Stars to afford
         // the first item.
-        isActive = count == 0 && profile.GetPersistentResourceCount("tutorial") > 0 && (int)profile.GetPersistentResourceCount("Stars") >= firstItem.Price;
+        isActive = profile.Equip.Count() == 0 && profile.GetPersistentResourceCount("tutorial") > 0 && (int)profile.GetPersistentResourceCount("Stars") >= firstItem.Price;
         
         regularCanvas.SetActive(!isActive);
         tutorialCanvas.SetActive(isActive);

@@ -72,12 +72,12 @@ namespace MegaraComics
 
         public void UpdateText () 
         {
-            FindObjectOfType<global::Map.ComicsWindow>().UpdateText();
+            FindObjectOfType<Map.ComicsWindow>().UpdateText();
         }
 
         public void Close()
         {
-           FindObjectOfType<global::Map.ComicsWindow>().Skip();
+           FindObjectOfType<Map.ComicsWindow>().Skip();
         }
 
         /// <summary>
