@@ -148,7 +148,7 @@ public class AchievementTests : LevelTest
         Assert.True(arrows[0].activeSelf);
         Assert.Equal("You have unlocked a quest achievement! Open the buildings to see it.", dialog.GetComponent<TextMeshProUGUI>().text);
         Assert.True(blocker.activeSelf);
-        Assert.Equal(new Vector2(-300, 100).x, map.anchoredPosition.x);
+        Assert.Equal(-300f, map.anchoredPosition.x);
 
         tutorial.ClickOnTarget(1);
         Assert.True(arrows[0].activeSelf);

@@ -17,7 +17,7 @@ public class StateTests : LevelTest
         base.Dispose();
     }
 
-    private static UnityEvent Counting(List<string> log, string entry)
+    private static UnityEvent Logging(List<string> log, string entry)
     {
         var unityEvent = new UnityEvent();
         unityEvent.AddListener(() => log.Add(entry));
@@ -39,11 +39,11 @@ public class StateTests : LevelTest
             lamp.SetActive(false);
             door = Thing("Door", "Closed");
             Add<EnableByObjectState>(door.gameObject, "targetState", "Open", "targetObject", door, "objects", new[] { lamp });
-            Add<ActionOnState>(door.gameObject, "targetState", "Open", "delay", 0.5f, "_event", Counting(events, "door"));
+            Add<ActionOnState>(door.gameObject, "targetState", "Open", "delay", 0.5f, "_event", Logging(events, "door"));
             Add<Torch>(door.gameObject, "enabledStates", new[] { "Open" }, "ID", 3);
             pot = Thing("Pot", "Full");
             potSprite = pot.gameObject.AddComponent<SpriteRenderer>();
-            Add<DisappearObject>(pot.gameObject, "sprite", potSprite, "speed", 2f, "delay", 0.5f, "unityEvent", Counting(events, "pot"));
+            Add<DisappearObject>(pot.gameObject, "sprite", potSprite, "speed", 2f, "delay", 0.5f, "unityEvent", Logging(events, "pot"));
             statue = Thing("Statue", "Idle");
             Add<DisableInState>(statue.gameObject, "initialState", "Idle", "targetState", "Broken");
         });

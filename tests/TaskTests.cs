@@ -19,7 +19,7 @@ public class TaskTests : LevelTest
     /// <summary>
     /// A base at 0, a worker there, and a tree at 4 that gives 5 gold a task.
     /// </summary>
-    private WorkerComponent Forest(params WorkerComponent[] more)
+    private WorkerComponent Forest()
     {
         WorkerComponent worker = null;
         Host.Load(() =>
